@@ -108,7 +108,7 @@ public class Door : ToggleObject {
 
         door.DOPunchRotation(new Vector3(0, 0, 10), doorOpeningDuration, 4, 1);
 
-        if ((90 - door.localRotation.z) < 5) {
+        if ((90 - door.localEulerAngles.z) < 5) {
             Singleton<GamePlayManager>.Instance.mainCamera.camShake.Shake(0.06f, 0.15f);
             particles.Emit(10);
         } else {

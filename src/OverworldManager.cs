@@ -67,7 +67,7 @@ public class OverworldManager : Singleton<OverworldManager> {
     public void startLevel()
     {
         currentSection.passLevel();
-        if (currentSection.type == OverworldSection.sectionType.Story)
+        if (currentSection.type == OverworldSection.sectionType.story)
             return;
         overworldPlayer.enterLevel();
     }

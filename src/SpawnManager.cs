@@ -55,7 +55,7 @@ public class SpawnManager : Singleton<SpawnManager> {
             spawnNextSection();
         }
 
-        if (player.state == Player.State.alive)
+        if (player.state == Player.State.Normal)
             score += (player.transform.position.y - lastPlayerPos) * -10f * player.playerScoreMultiplier();
 
 
@@ -304,10 +304,10 @@ public class SpawnManager : Singleton<SpawnManager> {
         cam.reset();
         score = 0f;
         lastPlayerPos = 0f;
+        player.resetRun();
 
         setBackdrop(currentLevel.Backdrop);
 
-        spawnState = spawnerState.infinite;
         setUnlockedPowerups();
 
         isTutorialMode = !Singleton<MainManager>.Instance.hasPlayedBefore(currentLevel.id);

@@ -163,5 +163,11 @@ public class UiScrOverworldControl : UiScreen
     
     private void Update()
     {
+        // Once the story overlay opened by setButtons has closed, its section is passed.
+        if (isDisplayingOverlay && !storyScreen.gameObject.activeSelf)
+        {
+            Singleton<OverworldManager>.Instance.startLevel();
+            showSettingsAndInfo();
+        }
     }
 }

@@ -9,7 +9,7 @@ using System.Collections; using System.Collections.Generic; using UnityEngine; p
     /// Both counters go back to zero when the screen is enabled, so stale values don't flash before
     /// setValues runs.
     /// </summary>
-    private void SecondOnEnable()
+    protected override void SecondOnEnable()
     {
         textScoreValue.setValue(0);
         textCoinValue.setValue(0);

@@ -28,7 +28,7 @@ public class UiScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     void Start ()
     {
-
+        setUp();
     }
 
     public void setUp()

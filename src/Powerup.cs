@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Powerup : MonoBehaviour {
+    public bool isUnlockedAsStandard;
+    public int spawnChance = 1;
+}

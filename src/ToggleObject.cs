@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Something a lever toggles.
+/// </summary>
+public abstract class ToggleObject : MonoBehaviour {
+    public abstract void ToggleWithLever();
+}

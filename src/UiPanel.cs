@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UiPanel : MonoBehaviour {
+    public void Exit() {
+        gameObject.SetActive(false);
+    }
+}
