@@ -14,7 +14,6 @@ public class Pool : MonoBehaviour {
         if (s == null) {
             s = Instantiate(sections[id], transform);
             s.id = id;
-            s.gameObject.SetActive(false);
             spawned.Add(s);
         }
         s.transform.position = pos;

@@ -1,6 +1,7 @@
 // Stand-in for the engine's UI library (namespace UnityEngine.UI): graphics, texts, images, buttons, toggles,
 // scroll rects and layout groups keep their state only; nothing is drawn or laid out.
 using System.Linq;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -33,7 +34,12 @@ namespace UnityEngine.UI
         public bool isOn;
     }
 
-    public class ScrollRect : Behaviour { }
+    // A drag moves the content by the drag's distance.
+    public class ScrollRect : Behaviour, IDragHandler
+    {
+        public RectTransform content;
+        public void OnDrag(PointerEventData eventData) => content.anchoredPosition = content.anchoredPosition + eventData.delta;
+    }
 
     public class GridLayoutGroup : Behaviour { }
 

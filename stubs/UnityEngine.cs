@@ -87,7 +87,7 @@ namespace UnityEngine
             errors.Clear();
         }
 
-        internal static void FlushDestroyed()
+        public static void FlushDestroyed()
         {
             while (pendingDestroy.Count > 0)
             {
