@@ -206,7 +206,7 @@ public static class GameScene
             s.associatedLevel = (i - 1) / 2;
             s.entryText = new List<string> { "The cave opens below section " + i + ".", "Something glints in the dark." };
             if (s is OverworldSectionLevel level)
-                level.extendedLevelSectionList = Layout(i == 2 ? new[] { 1, 0, 2, 0, 3, 0, 4, 0, 5, 0, 6, 0 } : new[] { 2, 0, 1, 0 });
+                level.extendedLevelSectionList = Layout(i == 2 ? new[] { 1, 1, 0, 2, 0, 3, 0, 4, 0, 5, 0, 6 } : new[] { 2, 0, 1, 0 });
             overworldSections.Add(s);
         }
 

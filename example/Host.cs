@@ -22,9 +22,10 @@ public static class Host
         PlayerPrefs.Save();
     }
 
-    // An active object of that name comes before an inactive one (prefabs are inactive).
+    // An active object of that name comes before an inactive one, and a newer before an older (prefabs are
+    // inactive and older than their copies).
     public static GameObject Find(string name) =>
-        EngineHost.objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        EngineHost.objects.Where(o => o.name == name).Reverse().OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
 
     public static List<string> Execute(string line)
     {
@@ -35,7 +36,8 @@ public static class Host
             EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
             return new List<string>();
         }
-        GameObject target = words.Length > 1 ? Find(words[1]) : null;
+        // open, close and show take the rest of the line as the name (Main Camera has a space).
+        GameObject target = words.Length > 1 ? Find(words[0] == "send" ? words[1] : string.Join(" ", words.Skip(1))) : null;
         if (target == null) return new List<string> { "unknown object: " + line };
         switch (words[0])
         {
@@ -71,12 +73,18 @@ public static class Host
         bool found = false;
         foreach (Component c in ComponentsOf(target))
         {
-            MethodInfo m = EngineHost.FindMessage(c.GetType(), method, args.Length);
-            if (m == null) continue;
-            found = true;
-            object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-            try { m.Invoke(c, values); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            // Of overloads with as many parameters, the first whose parameters take the arguments.
+            foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(m => m.Name == method && m.GetParameters().Length == args.Length))
+            {
+                object[] values;
+                try { values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray(); }
+                catch (FormatException) { continue; }
+                found = true;
+                try { m.Invoke(c, values); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                break;
+            }
         }
         return found;
     }

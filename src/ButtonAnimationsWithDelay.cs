@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Shows the button after its delay (also when it is activated), and hides it on Exit.
+/// Shows the button after its delay on Enter, and hides it on Exit.
 /// </summary>
 public class ButtonAnimationsWithDelay : MonoBehaviour {
     public float delay = 0.1f;
@@ -10,11 +10,6 @@ public class ButtonAnimationsWithDelay : MonoBehaviour {
 
     private float enterTimer = -1f;
     private bool disableWhenHidden;
-
-    private void OnEnable() {
-        transform.localScale = new Vector3(0f, 1f, 1f);
-        Enter();
-    }
 
     public void Enter() {
         disableWhenHidden = false;
@@ -45,7 +40,10 @@ public class ButtonAnimationsWithDelay : MonoBehaviour {
             }
         }
 
+        // Deactivated at full size, so it shows again when it is next activated.
         if (disableWhenHidden && transform.localScale.x <= 0f) {
+            disableWhenHidden = false;
+            transform.localScale = Vector3.one;
             gameObject.SetActive(false);
         }
     }

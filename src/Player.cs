@@ -13,7 +13,7 @@ public class Player : Singleton<Player>, IPausable {
     public int currentLvl;
     public float scoreMultiplier = 1f;
     public int lightningDamage = 50;
-    public float comboTime = 1f;
+    public float comboTime = 1.5f;
 
     public int kills;
     public int bestCombo;
