@@ -60,7 +60,7 @@ public static class Host
 
     private static List<string> Show(GameObject target)
     {
-        Vector3 p = target.transform.position;
+        Vector3 p = target.transform is RectTransform rect ? rect.anchoredPosition : target.transform.position;
         List<string> lines = new List<string> { string.Format(CultureInfo.InvariantCulture, "{0}: {1} at ({2:F2}, {3:F2}), scale {4:F2}",
             target.name, target.activeInHierarchy ? "active" : target.activeSelf ? "active, under an inactive parent" : "inactive", p.x, p.y, target.transform.localScale.x) };
         lines.AddRange(target.GetComponentsInChildren<Text>().Select(t => t.name + ": " + t.text));

@@ -24,9 +24,12 @@ public class ButtonAnimationsWithDelay : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hides the button, then deactivates it.
+    /// Hides the button, then deactivates it; one already deactivated stays as it is.
     /// </summary>
     public void ExitAndDisable() {
+        if (!gameObject.activeSelf) {
+            return;
+        }
         Exit();
         disableWhenHidden = true;
     }

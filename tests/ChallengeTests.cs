@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,11 +31,8 @@ public class ChallengeTests : GameTest
     public void RequestMakesSavesAndShowsChallengeThenRefusesWithin20Hours()
     {
         Wait(0.1f);
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        Do("open DailyChallenge", "send DailyChallenge requestNewChallenge");
-        Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
-        Assert.Contains("Analytics event NewDailyChallenge: ChallengeType=" + Challenges.getCurrentChallenge().type, log.ToString());
+        string log = Logged("open DailyChallenge", "send DailyChallenge requestNewChallenge");
+        Assert.Contains("Analytics event NewDailyChallenge: ChallengeType=" + Challenges.getCurrentChallenge().type, log);
         DailyChallengeManager.DailyChallenge first = Challenges.getCurrentChallenge();
         Assert.NotNull(first);
         Assert.Equal(first.Description(), TextOf("Description"));

@@ -40,6 +40,17 @@ public abstract class GameTest : IDisposable
             Assert.DoesNotContain(Host.Execute(line), answer => answer.StartsWith("unknown"));
     }
 
+    // What the scripts log while the commands run.
+    protected static string Logged(params string[] lines)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter standardError = Console.Error;
+        Console.SetError(log);
+        try { Do(lines); }
+        finally { Console.SetError(standardError); }
+        return log.ToString();
+    }
+
     protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
     protected static string TextOf(string name) => Get<Text>(name).text;
     protected static bool Shown(string name) => Host.Find(name).activeInHierarchy;
