@@ -400,6 +400,7 @@ public static class GameScene
         spawn.cam = cameraFollow;
         spawn.backdropParent = backdrops;
         spawn.powerUps = powerups;
+        spawn.unlockedPowerUps = powerups.Take(1).ToList();
         spawn.spawnPool = startPool;
         OverworldManager overworldManager = Add<OverworldManager>(managers);
         overworldManager.sections = overworldSections;
