@@ -71,7 +71,7 @@ public static class GameScene
         GameObject g = Make(name, section);
         g.transform.localPosition = new Vector3(0f, -2f);
         Door d = Add<Door>(g);
-        d.door = Make("Leaf", g.transform).transform;
+        d.door = Make(name + "Leaf", g.transform).transform;
         d.col = Add<Collider2D>(g);
         d.particles = Add<ParticleSystem>(g);
         d.numberOfButtonsToOpen = buttons;

@@ -61,8 +61,9 @@ public static class Host
     private static List<string> Show(GameObject target)
     {
         Vector3 p = target.transform is RectTransform rect ? rect.anchoredPosition : target.transform.position;
-        List<string> lines = new List<string> { string.Format(CultureInfo.InvariantCulture, "{0}: {1} at ({2:F2}, {3:F2}), scale {4:F2}",
-            target.name, target.activeInHierarchy ? "active" : target.activeSelf ? "active, under an inactive parent" : "inactive", p.x, p.y, target.transform.localScale.x) };
+        List<string> lines = new List<string> { string.Format(CultureInfo.InvariantCulture, "{0}: {1} at ({2:F2}, {3:F2}), scale {4:F2}, rotation {5:F0}",
+            target.name, target.activeInHierarchy ? "active" : target.activeSelf ? "active, under an inactive parent" : "inactive", p.x, p.y,
+            target.transform.localScale.x, target.transform.localEulerAngles.z) };
         lines.AddRange(target.GetComponentsInChildren<Text>().Select(t => t.name + ": " + t.text));
         return lines;
     }
