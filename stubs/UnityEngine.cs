@@ -48,7 +48,6 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             frame++;
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             List<Action> due = later;
@@ -139,7 +138,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object =>
             EngineHost.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Instantiate(original, position, rotation, null);
@@ -365,7 +363,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine c) => coroutines.Remove(c);
         public void StopCoroutine(IEnumerator routine) => coroutines.RemoveAll(c => c.routine == routine);
-        public void StopAllCoroutines() => coroutines.Clear();
 
         private void Advance(Coroutine c)
         {
@@ -400,7 +397,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
@@ -434,7 +430,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0f, 0f);
-        public static Vector2 one => new Vector2(1f, 1f);
         public static Vector2 down => new Vector2(0f, -1f);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -497,7 +492,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f);
         public static Color Lerp(Color from, Color to, float t) =>
             new Color(Mathf.Lerp(from.r, to.r, t), Mathf.Lerp(from.g, to.g, t), Mathf.Lerp(from.b, to.b, t), Mathf.Lerp(from.a, to.a, t));
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
@@ -516,8 +510,6 @@ namespace UnityEngine
         public static int Abs(int i) => Math.Abs(i);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp01(float f) => Math.Max(0f, Math.Min(1f, f));
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
@@ -548,7 +540,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time;
+        public static float deltaTime, time;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
     }
@@ -644,8 +636,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f;
-        public void AddForce(Vector2 force) => velocity = velocity + force * (1f / mass);
+        public void AddForce(Vector2 force) => velocity = velocity + force;
     }
 
     // Keeps count of what it emitted and whether it is paused; nothing is drawn.

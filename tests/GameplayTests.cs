@@ -51,6 +51,18 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
+    public void KillsFurtherApartThanTheComboTimeMakeNoCombo()
+    {
+        Wait(0.1f);
+        ThePlayer.comboTime = 1f;
+        Spawner.loadLevel(0, Get<OverworldSectionLevel>("Section2"));
+        Wait(9f);
+        Assert.Equal(2, ThePlayer.kills);
+        Assert.Equal(0, ThePlayer.bestCombo);
+        Assert.InRange(Spawner.score + 10f * ThePlayer.transform.position.y, 99.5f, 100.5f);
+    }
+
+    [Fact]
     public void EnemyFarBelowThePlayerIsDisabled()
     {
         Wait(0.1f);
