@@ -25,9 +25,9 @@ public static class GameScene
 
     private static T Add<T>(GameObject g) where T : Component => g.AddComponent<T>();
 
-    private static Text Label(string name, Transform parent, string text = "", bool active = true)
+    private static Text Label(string name, Transform parent, string text = "")
     {
-        Text t = Add<Text>(Ui(name, parent, active));
+        Text t = Add<Text>(Ui(name, parent));
         t.text = text;
         return t;
     }
@@ -110,11 +110,11 @@ public static class GameScene
 
     public static void Build()
     {
-        root = null;
+        root = null; // the root of an earlier scene is gone
         root = Make("Scene", null, false).transform;
 
         foreach (string id in new[] { "coins100", "coins500", IAPManager.kProductDisableAds, IAPManager.kProductLevel1, IAPManager.kProductLevel2, IAPManager.kProductLevel3 })
-            UnityPurchasing.RegisterPrice(IAPManager.boundleID + id, id.StartsWith("coins500") ? "$3.99" : "$0.99");
+            UnityPurchasing.RegisterPrice(IAPManager.boundleID + id, id == "coins500" ? "$3.99" : "$0.99");
 
         // Prefabs: kept under an inactive holder.
         Transform prefabs = Make("Prefabs", null, false).transform;
