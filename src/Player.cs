@@ -28,9 +28,7 @@ public class Player : Singleton<Player>, IPausable {
     }
 
     private void Update() {
-        if (state == State.Normal && !paused) {
-            transform.position = transform.position + (Vector3)(Vector2.down * fallingSpeed * Time.deltaTime);
-        }
+        transform.position = transform.position + (Vector3)(getVelocity() * Time.deltaTime);
 
         if (combo > 0 && Time.time - lastKillTime > comboTime) {
             endCombo();
@@ -77,9 +75,7 @@ public class Player : Singleton<Player>, IPausable {
         Singleton<SpawnManager>.Instance.addKill(e.killValueLevel);
         kills++;
 
-        if (combo > 0 && Time.time - lastKillTime > comboTime) {
-            endCombo();
-        }
+        // A lapsed chain was already ended by Update this frame.
         combo++;
         comboEnemies.Add(e);
         lastKillTime = Time.time;

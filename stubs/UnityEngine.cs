@@ -59,7 +59,7 @@ namespace UnityEngine
             for (int n = 0; Time.fixedDeltaTime > 0f && fixedTime >= Time.fixedDeltaTime && n < 50; n++)
             {
                 fixedTime -= Time.fixedDeltaTime;
-                foreach (MonoBehaviour b in Live().Where(b => b.started && b.enabled)) Call(b, "FixedUpdate");
+                foreach (MonoBehaviour b in live.Where(b => b.started && b.isActiveAndEnabled)) Call(b, "FixedUpdate");
             }
             foreach (MonoBehaviour b in live.Where(b => b.started && b.isActiveAndEnabled)) Call(b, "Update");
             foreach (Action hook in frameHooks.ToList()) hook();
