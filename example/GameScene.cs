@@ -125,7 +125,7 @@ public static class GameScene
         List<Section> sections = new List<Section> { NewSection("Idle", prefabs) };
         Section enemySection = NewSection("EnemySection", prefabs);
         enemySection.flyingEnemies = new[] { NewEnemy("Enemy", enemySection.transform, 50, 1, note).gameObject };
-        enemySection.coins = Make("Coins", enemySection.transform);
+        enemySection.coins = Make("SectionCoins", enemySection.transform);
         sections.Add(enemySection);
         Section bruteSection = NewSection("BruteSection", prefabs);
         NewEnemy("Brute", bruteSection.transform, 100, 2, note);
@@ -140,6 +140,7 @@ public static class GameScene
         GameObject container = Make("Bullet", bulletSection.transform);
         container.transform.localPosition = new Vector3(0f, -2f);
         GameObject bulletObject = Make("EnemyBullet", container.transform);
+        bulletObject.transform.localPosition = new Vector3(0.5f, 0f); // away from zero, so a reused bullet starts over
         EnemyBullet bullet = Add<EnemyBullet>(bulletObject);
         bullet.sprite = Add<SpriteRenderer>(bulletObject);
         bullet.trigger = Add<Collider2D>(bulletObject);
@@ -197,12 +198,12 @@ public static class GameScene
 
         Transform overworld = Make("Overworld").transform;
         List<OverworldSection> overworldSections = new List<OverworldSection>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 6; i++)
         {
             GameObject g = Make("Section" + i, overworld);
             OverworldSection s = i % 2 == 0 && i > 0 ? Add<OverworldSectionLevel>(g) : Add<OverworldSection>(g);
             s.ID = i;
-            s.type = i == 0 ? OverworldSection.sectionType.empty : i % 2 == 1 ? OverworldSection.sectionType.story : OverworldSection.sectionType.levelSection;
+            s.type = i == 0 || i == 5 ? OverworldSection.sectionType.empty : i % 2 == 1 ? OverworldSection.sectionType.story : OverworldSection.sectionType.levelSection;
             s.associatedLevel = (i - 1) / 2;
             s.entryText = new List<string> { "The cave opens below section " + i + ".", "Something glints in the dark." };
             if (s is OverworldSectionLevel level)
@@ -238,7 +239,7 @@ public static class GameScene
         ui.scrGameOver.adsCountdown = Add<UiTextCountdownSeconds>(adsText.gameObject);
         ui.scrGameOver.adsCountdown.prefix = "Ad in ";
         ui.scrGameOver.adsCountdown.postfix = " s";
-        Add<DisableAdsGameOverButton>(Ui("DisableAds", gameOver.transform)).countdownText = ui.scrGameOver.adsCountdown;
+        Add<DisableAdsGameOverButton>(Ui("DisableAds", adsText.transform)).countdownText = ui.scrGameOver.adsCountdown;
 
         GameObject pause = Ui("Pause", c, false);
         ui.scrPause = Add<UiScrPause>(pause);

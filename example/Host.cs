@@ -48,6 +48,7 @@ public static class Host
             case "show":
                 return Show(target);
             case "send":
+                if (!target.activeInHierarchy) return new List<string> { "hidden: " + line }; // a hidden button takes no tap
                 if (words.Length < 3 || !Send(target, words[2], words.Skip(3).ToArray()))
                     return new List<string> { "unknown method: " + line };
                 break;

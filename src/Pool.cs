@@ -17,6 +17,9 @@ public class Pool : MonoBehaviour {
             spawned.Add(s);
         }
         s.transform.position = pos;
+        // A reused copy's enemies and bullet containers come back; setUp may still hide them.
+        foreach (Enemy e in s.GetComponentsInChildren<Enemy>(true)) e.gameObject.SetActive(true);
+        foreach (spawnableObject o in s.GetComponentsInChildren<spawnableObject>(true)) o.gameObject.SetActive(true);
         s.gameObject.SetActive(true);
         return s;
     }

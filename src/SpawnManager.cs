@@ -274,6 +274,7 @@ public class SpawnManager : Singleton<SpawnManager> {
                 if (isTutorialMode)
                 {
                     hasSpawnedTutorial = true;
+                    completeTutorial();
                 }
                 Debug.Log("SPAWNED ALL LEVEL-SPAWNS");
 

@@ -25,7 +25,11 @@ public class GameplayTests : GameTest
     [Fact]
     public void ALevelPlayedBeforeStartsWithNineIdleSections()
     {
-        Save.CompletedLevelProgress(0);
+        Wait(0.1f);
+        ThePlayer.fallingSpeed = 30f;
+        Do("send LevelSelection play");
+        Wait(1.5f);
+        Restart();
         Wait(0.1f);
         ThePlayer.fallingSpeed = 30f;
         Do("send LevelSelection play");

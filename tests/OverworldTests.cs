@@ -79,5 +79,12 @@ public class OverworldTests : GameTest
         Assert.False(Shown("WinLevel"));
         Assert.Equal(3, Singleton<OverworldManager>.Instance.currentSection.ID);
         Assert.True(Shown("OverworldUI"));
+
+        // The last level section leads on to the empty one at the end.
+        Do("send Managers snapToSection 4", "open WinLevel", "send WinLevel setGameOver 30");
+        Wait(2f);
+        Do("send WinLevel Continue");
+        Assert.Equal(5, Singleton<OverworldManager>.Instance.currentSection.ID);
+        Assert.True(Shown("OverworldUI"));
     }
 }

@@ -66,6 +66,12 @@ public class ShopTests : GameTest
         Assert.Equal("Ad in 1 s", TextOf("AdsCountdown"));
         Assert.Contains("Ad shown: video", Logged("wait 1.5"));
         Assert.False(Shown("AdsCountdown"));
+        // At the next game over the ad runs out untapped; the button went with the ad part, so a late tap brings no second ad.
+        Do("close GameOver", "open GameOver");
+        Assert.Contains("Ad shown: video", Logged("wait 3.5"));
+        string log = Logged("send DisableAds click", "wait 4");
+        Assert.DoesNotContain("Error", log);
+        Assert.DoesNotContain("Ad shown", log);
     }
 
     [Fact]
