@@ -41,7 +41,7 @@ public class Door : ToggleObject {
                 openedAmount++;
                 // Each lever press turns the door a share of 90 degrees, e.g. with 3 buttons: 30,
                 // 60, then 90.
-                float rotateAmount = 90 / numberOfButtonsToOpen * openedAmount;
+                float rotateAmount = 90f / numberOfButtonsToOpen * openedAmount;
                 doorRotationCoroutine = StartCoroutine(rotatePartially(rotateAmount));
             } else {
                 doorRotationCoroutine = StartCoroutine(rotate());

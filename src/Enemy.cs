@@ -32,6 +32,7 @@ public class Enemy : MonoBehaviour, IPausable {
 
     public List<ParticleSystem> particles = new List<ParticleSystem>();
     public List<Animator> animators = new List<Animator>();
+    private List<Animator> pausedAnimators = new List<Animator>();
 
     public Animator animator;
     public GameObject attackContainer;
@@ -95,14 +96,15 @@ public class Enemy : MonoBehaviour, IPausable {
             foreach(Animator a in animators.Where(x => x != null)) {
                 if (a.enabled) {
                     a.enabled = false;
+                    pausedAnimators.Add(a);
                 }
             }
         }
 
         if (particles.Count > 0) {
             foreach (ParticleSystem p in particles.Where(x => x != null)) {
-                if (p.gameObject.activeInHierarchy) {
-                    // Only active systems are paused; OnResume uses the same filter.
+                if (p.gameObject.activeInHierarchy && p.isPlaying) {
+                    // Only active, playing systems are paused; OnResume plays only paused ones.
                     p.Pause();
                 }
             }
@@ -113,14 +115,15 @@ public class Enemy : MonoBehaviour, IPausable {
         paused = false;
 
         if (animators.Count > 0) {
-            foreach (Animator a in animators.Where(x => x != null)) {
+            foreach (Animator a in pausedAnimators.Where(x => x != null)) {
                 a.enabled = true;
             }
+            pausedAnimators.Clear();
         }
 
         if (particles.Count > 0) {
             foreach (ParticleSystem p in particles.Where(x => x != null)) {
-                if (p.gameObject.activeInHierarchy) {
+                if (p.gameObject.activeInHierarchy && p.isPaused) {
                     p.Play();
                 }
             }

@@ -74,7 +74,7 @@ public class SpawnManager : Singleton<SpawnManager> {
             Reset();
             return true;
         }
-        return true;
+        return false;
     }
 
     public void completeTutorial()

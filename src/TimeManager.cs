@@ -66,7 +66,7 @@ public class TimeManager : Singleton<TimeManager> {
 
     public void setTimeScale(float scale)
     {
-        if (scale <= 2f && scale >= 0f)
+        if (scale <= 2f && scale > 0f)
         {
             goalTimeScale = scale;
         }
@@ -81,8 +81,9 @@ public class TimeManager : Singleton<TimeManager> {
         {
             goalTimeScale = scale;
         }
-        currentTimeScale = scale;
-        Time.timeScale = scale;
+        currentTimeScale = goalTimeScale;
+        Time.timeScale = goalTimeScale;
+        Time.fixedDeltaTime = goalTimeScale * 0.02f;
 
         currentCoroutine = resetTime(scale, duration, resetSpeed);
         StartCoroutine(currentCoroutine);

@@ -79,6 +79,7 @@ public class UiScrStory : UiScreen {
             {
                 atStoryNumber++;
                 nextStoryText();
+                return;
             }
         }
         else

@@ -45,9 +45,9 @@ public class UiScrUnlocks : UiScreen
             Destroy(t.gameObject);
         }
 
-        // Cells are made in UnlockManager order, while Start sorts unlockItems differently;
-        // createListOfUnlocks pairs them by index.
-        foreach (Unlock u in Singleton<UnlockManager>.Instance.unlocks)
+        // Cells are made in the order Start sorts unlockItems in, since createListOfUnlocks pairs
+        // them by index.
+        foreach (Unlock u in Singleton<UnlockManager>.Instance.unlocks.OrderBy(x => x.isPowerup ? 1 : 0).ThenBy(x => x.cost))
         {
             UiUnlockItem unlock;
             if (u.isPowerup)

@@ -71,6 +71,9 @@ public class UiScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         {
             isScrolling = true;
             scrollCooldownTimer -= Time.deltaTime;
+            // When the cooldown runs out, the snap starts as after a drag.
+            if (scrollCooldownTimer <= 0)
+                OnEndDrag(null);
         }
 
         // Always true, so this block runs every frame.

@@ -20,7 +20,7 @@ public class UiTextCountToValue : MonoBehaviour {
 
     private float startValueDiff = 0f;
     private bool silently;
-    private bool hasFinishedTicking;
+    private bool hasFinishedTicking = true;
 
     /// <summary>
     /// Zero only resets the text and leaves goal, count and sound state untouched.

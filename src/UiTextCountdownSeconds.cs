@@ -14,6 +14,7 @@ public class UiTextCountdownSeconds : MonoBehaviour {
     public string prefix;
     public string postfix;
     private Coroutine countDownCor;
+    private int timeLeft;
     
 	private void OnEnable()
     {
@@ -31,12 +32,13 @@ public class UiTextCountdownSeconds : MonoBehaviour {
 
     public void ContinueCountdown()
     {
-        // Resumes with a one-second step only; the shown text stays where it was paused.
-        countDownCor = StartCoroutine(countDown(1));
+        // Resumes from the value shown when it was paused.
+        countDownCor = StartCoroutine(countDown(timeLeft));
     }
 
     public void ResetCountdown()
     {
+        PauseCountdown();
         txt = GetComponent<Text>();
         txt.text = prefix + startValue + postfix;
         countDownCor = StartCoroutine(countDown(startValue));
@@ -48,6 +50,7 @@ public class UiTextCountdownSeconds : MonoBehaviour {
     /// </summary>
     private IEnumerator countDown(int time)
     {
+        timeLeft = time;
         int t = 0;
         if (time > 0)
         {

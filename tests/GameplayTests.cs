@@ -151,6 +151,8 @@ public class GameplayTests : GameTest
         Wait(3f);
         Assert.Equal(((int)Spawner.score).ToString(), TextOf("PauseScore"));
         Assert.Equal("120", TextOf("PauseCoins"));
+        Do("close Pause", "open Pause");
+        Assert.Equal("0", TextOf("PauseCoins"));
         Do("send Managers Resume");
         Wait(0.5f);
         Assert.True(ThePlayer.transform.position.y < y);
@@ -171,5 +173,13 @@ public class GameplayTests : GameTest
         Assert.InRange(Time.timeScale, 0.2f, 0.49f);
         Wait(3f);
         Assert.Equal(1f, Time.timeScale);
+        // Zero is no goal, so time can always be eased back; the instant form sets the physics step too.
+        Do("send Managers setTimeScale 0");
+        Wait(4f);
+        Do("send Managers setTimeScale 1");
+        Wait(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Do("send Managers setTimeScale 0.5 true 1 1");
+        Assert.Equal(0.01f, Time.fixedDeltaTime, 4);
     }
 }

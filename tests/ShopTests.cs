@@ -9,10 +9,12 @@ public class ShopTests : GameTest
     public void UnlockShopSellsWhatCanBePaidOpensStoreOtherwiseAndEquipsPowerups()
     {
         Wait(0.1f);
+        // The manager's order differs from the screen's sort: each grid still shows its own kind.
+        Singleton<UnlockManager>.Instance.unlocks.Reverse();
         Do("open Unlocks");
         Wait(0.5f);
         Assert.Equal(3, Get<Transform>("UnlockGrid").childCount);
-        Assert.Equal(2, Get<Transform>("PowerupGrid").childCount);
+        Assert.Equal(new[] { "Magnet", "Shield" }, Get<Transform>("PowerupGrid").GetComponentsInChildren<UiUnlockItem>().Select(i => i.unlockImage.sprite.name));
         Assert.Equal("Sharp eyes", TextOf("UnlockTitle"));
         Assert.Equal("100", TextOf("BuyButtonText"));
 

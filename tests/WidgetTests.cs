@@ -71,6 +71,10 @@ public class WidgetTests : GameTest
         Do("send LevelSelection OnBeginDrag 0", "send LevelSelection OnDrag 300", "send LevelSelection OnEndDrag 0");
         Wait(2f);
         Assert.Equal(-1100f, Get<RectTransform>("Content").anchoredPosition.x, 1);
+        // Once a timed scroll runs out, the content snaps again without a drag.
+        Do("send LevelSelection scrollForDuration 0.3", "send LevelSelection OnDrag -700");
+        Wait(3f);
+        Assert.Equal(-2200f, Get<RectTransform>("Content").anchoredPosition.x, 1);
     }
 
     [Fact]
@@ -105,7 +109,11 @@ public class WidgetTests : GameTest
         Wait(2f);
         Assert.Equal("Ad in 2 s", TextOf("AdsCountdown"));
         Do("send AdsCountdown ContinueCountdown");
-        Wait(1.1f);
-        Assert.Equal("Ad in 0 s", TextOf("AdsCountdown"));
+        Wait(1.5f);
+        Assert.Equal("Ad in 1 s", TextOf("AdsCountdown"));
+        // A reset while counting stops the running count.
+        Do("send AdsCountdown ResetCountdown");
+        Wait(0.7f);
+        Assert.Equal("Ad in 3 s", TextOf("AdsCountdown"));
     }
 }
