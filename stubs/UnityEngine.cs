@@ -644,10 +644,10 @@ namespace UnityEngine
     {
         public int emitted;
         public bool isPaused;
-        public bool isPlaying = true; // as with play on awake
+        public bool isPlaying => !isPaused; // plays from the start, as with play on awake
         public void Emit(int count) => emitted += count;
-        public void Pause() { isPaused = true; isPlaying = false; }
-        public void Play() { isPaused = false; isPlaying = true; }
+        public void Pause() => isPaused = true;
+        public void Play() => isPaused = false;
     }
 
     public class Animator : Behaviour
